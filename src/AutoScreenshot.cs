@@ -34,7 +34,7 @@ public class AutoScreenshot : MonoBehaviour
             yield return 0;
 
             byte[] bytes = texture.EncodeToPNG();
-            Debug.Log("Took Screenshot at /Users/teltator/Desktop/Screenshot" + Time.deltaTime + ".png");
+            Debug.Log("Took Screenshot at /Users/teltator/Desktop/UR/Screenshot" + Time.deltaTime + ".png");
             File.WriteAllBytes("/Users/teltator/Desktop/UR/Screenshot" + Time.deltaTime + ".png", bytes);
             Destroy(texture);
 
