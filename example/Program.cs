@@ -14,7 +14,7 @@ public static class Example
 {
     public const float Step = 1f / 30f;
 
-    private const string Commands = "commands: wait S | key N | button ResetObject | trigger WaypointK | nos | video | interstitial"
+    private const string Commands = "commands: wait S | key N | button ResetObject | trigger WaypointK | nos | video [skip] | interstitial"
         + " | banner on|off | garage ID | unlock car|avatar|level ID | sound on|off | show";
 
     public static void Main(string[] args)
@@ -148,6 +148,10 @@ public static class Example
                 car.GetComponent<CarExtras>().startNos();
                 return null;
             case "video":
+                if (arg == "skip")
+                {
+                    Engine.SkipAd();
+                }
                 bool available = AdsManager.instance.IsUnityVideoAvailable();
                 AdsManager.instance.ShowUnityVideoAd();
                 return "video ad available: " + available;

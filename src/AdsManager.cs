@@ -41,9 +41,9 @@ public class AdsManager : MonoBehaviour {
             }
         }
 
-        // The Android game ID is used on every platform; the iOS fields are never read here.
+        // The iOS game ID is used on iOS, the Android one elsewhere.
         if (showUnityVideoAds)
-            Advertisement.Initialize(AndroidUnityGameID, true);
+            Advertisement.Initialize(Application.platform == RuntimePlatform.IPhonePlayer ? iOSUnityGameID : AndroidUnityGameID, true);
 
         if (showAdmobInterstitials)
             RequestInterstitial();
@@ -53,8 +53,7 @@ public class AdsManager : MonoBehaviour {
 
     public void RequestInterstitial()
     {
-        // Only the Android unit ID is used, whatever the platform.
-        string adUnitId = AndroidAdmobInterstitialID;
+        string adUnitId = Application.platform == RuntimePlatform.IPhonePlayer ? iOSAdmobInterstitialID : AndroidAdmobInterstitialID;
 
         // Create an empty ad request.
         interstitial = new GoogleMobileAds.Api.InterstitialAd(adUnitId);
@@ -89,9 +88,13 @@ public class AdsManager : MonoBehaviour {
 
     public void ShowAdmobBanner()
     {
-        string adUnitId = AndroidAdmobBannerID;
+        string adUnitId = Application.platform == RuntimePlatform.IPhonePlayer ? iOSAdmobBannerID : AndroidAdmobBannerID;
 
-        // Each call creates a new banner view, and only the latest one can be hidden.
+        // Each call creates a new banner view, so the one before is destroyed.
+        if (bannerView != null)
+        {
+            bannerView.Destroy();
+        }
         bannerView = new GoogleMobileAds.Api.BannerView(adUnitId, GoogleMobileAds.Api.AdSize.SmartBanner, GoogleMobileAds.Api.AdPosition.Top);
 
         // Create an empty ad request.
@@ -105,8 +108,10 @@ public class AdsManager : MonoBehaviour {
 
     public void HideAdmobBanner()
     {
-        // Throws if ShowAdmobBanner was never called.
-        bannerView.Hide();
+        if (bannerView != null)
+        {
+            bannerView.Hide();
+        }
     }
 
 
@@ -114,11 +119,18 @@ public class AdsManager : MonoBehaviour {
     {
         if (Advertisement.IsReady())
         {
-            Advertisement.Show();
-            // Coins are granted as soon as the ad starts, not when it finishes.
-            GAME.instance.user.coins += 100;
-            GAME.instance.SaveUser();
-            UIManager.instance.GetPanel(UIManager.PANELNAME.PANEL_TOP).GetComponent<UI_TopBar>().UpdateUserDetails();
+            // Coins are granted only when the ad was watched to the end.
+            ShowOptions options = new ShowOptions();
+            options.resultCallback = result =>
+            {
+                if (result == ShowResult.Finished)
+                {
+                    GAME.instance.user.coins += 100;
+                    GAME.instance.SaveUser();
+                    UIManager.instance.GetPanel(UIManager.PANELNAME.PANEL_TOP).GetComponent<UI_TopBar>().UpdateUserDetails();
+                }
+            };
+            Advertisement.Show(options);
         }
         else
         {

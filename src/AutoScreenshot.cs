@@ -34,8 +34,8 @@ public class AutoScreenshot : MonoBehaviour
             yield return 0;
 
             byte[] bytes = texture.EncodeToPNG();
-            Debug.Log("Took Screenshot at /Users/teltator/Desktop/UR/Screenshot" + Time.deltaTime + ".png");
-            File.WriteAllBytes("/Users/teltator/Desktop/UR/Screenshot" + Time.deltaTime + ".png", bytes);
+            Debug.Log("Took Screenshot at /Users/teltator/Desktop/UR/Screenshot" + Time.time + ".png");
+            File.WriteAllBytes("/Users/teltator/Desktop/UR/Screenshot" + Time.time + ".png", bytes);
             Destroy(texture);
 
             // Restarts itself, so one shot is taken every timeFactor seconds for as long as the

@@ -38,14 +38,14 @@ public class CarExtras : MonoBehaviour
         }
         if (isNosStarted)
         {
+            // Drains 5% per second, so a full tank lasts about 20 seconds.
+            nosAmount -= (0.05f * Time.deltaTime);
             if (nosAmount <= 0)
             {
                 nosAmount = 0;
                 isNosStarted = false;
                 nos.SetActive(false);
             }
-            // Drains 5% per second, so a full tank lasts about 20 seconds.
-            nosAmount -= (0.05f * Time.deltaTime);
         } else
         {
             // Refills 1% per second and is capped at 1, so a full refill takes about 100 seconds.

@@ -6,6 +6,7 @@ namespace UnityEngine.Advertisements
     {
         // The engine's Reset forgets it, as a new start of the game does.
         internal static bool initialized;
+        internal static bool skip;
 
         public static void Initialize(string gameId, bool testMode)
         {
@@ -18,10 +19,20 @@ namespace UnityEngine.Advertisements
             return initialized;
         }
 
-        public static void Show()
+        public static void Show(ShowOptions showOptions)
         {
-            Debug.Log("Unity Ads: a video ad played");
+            ShowResult result = skip ? ShowResult.Skipped : ShowResult.Finished;
+            skip = false;
+            Debug.Log("Unity Ads: a video ad " + (result == ShowResult.Finished ? "played to the end" : "was skipped"));
+            showOptions.resultCallback(result);
         }
+    }
+
+    public enum ShowResult { Skipped, Finished }
+
+    public class ShowOptions
+    {
+        public System.Action<ShowResult> resultCallback;
     }
 }
 
@@ -90,6 +101,11 @@ namespace GoogleMobileAds.Api
         public void Hide()
         {
             UnityEngine.Debug.Log("Banner " + unitId + " hidden");
+        }
+
+        public void Destroy()
+        {
+            UnityEngine.Debug.Log("Banner " + unitId + " destroyed");
         }
     }
 }

@@ -401,6 +401,13 @@ namespace UnityEngine
         public static float time { get; internal set; }
     }
 
+    public enum RuntimePlatform { LinuxPlayer, IPhonePlayer }
+
+    public static class Application
+    {
+        public static RuntimePlatform platform { get; internal set; }
+    }
+
     public static class Debug
     {
         public static void Log(object message)
@@ -571,6 +578,18 @@ namespace UnityEngine
             Input.buttonsDown.Add(buttonName);
         }
 
+        // The player skips the next video ad instead of watching it to the end.
+        public static void SkipAd()
+        {
+            Advertisements.Advertisement.skip = true;
+        }
+
+        // The device the game runs on; Reset puts it back to this machine.
+        public static void RunOn(RuntimePlatform platform)
+        {
+            Application.platform = platform;
+        }
+
         // A new start of the engine: every object goes, kept ones too, and the saved prefs are read again.
         public static void Reset()
         {
@@ -586,6 +605,8 @@ namespace UnityEngine
             AudioListener.pause = false;
             PlayerPrefs.values = null;
             Advertisements.Advertisement.initialized = false;
+            Advertisements.Advertisement.skip = false;
+            Application.platform = RuntimePlatform.LinuxPlayer;
         }
 
         public static void Frame(float deltaTime)

@@ -205,6 +205,8 @@ public class GameTests
         Example.Run("video");
         Assert.Equal((2600, 2600), (GAME.instance.user.coins, PlayerPrefs.GetInt("UR_Coins")));
         Assert.Equal("2600", TopBarText);
+        Example.Run("video skip");
+        Assert.Equal((2600, 2600), (GAME.instance.user.coins, PlayerPrefs.GetInt("UR_Coins")));
     }
 
     [Fact]
@@ -225,12 +227,25 @@ public class GameTests
         TextWriter console = Console.Out;
         var output = new StringWriter();
         Console.SetOut(output);
+        Example.Run("banner off");
         Example.Run("interstitial");
         Example.Run("banner on");
+        Example.Run("banner on");
         Example.Run("banner off");
+        Engine.Reset();
+        Engine.RunOn(RuntimePlatform.IPhonePlayer);
+        GameObject g = new GameObject("AdsManager");
+        g.SetActive(false);
+        AdsManager ads = g.AddComponent<AdsManager>();
+        (ads.showUnityVideoAds, ads.showAdmobInterstitials) = (true, true);
+        (ads.iOSUnityGameID, ads.iOSAdmobInterstitialID, ads.iOSAdmobBannerID) = ("ios-game", "ios-interstitial", "ios-banner");
+        g.SetActive(true);
+        ads.ShowAdmobBanner();
         Console.SetOut(console);
         Assert.Equal("Interstitial example-interstitial shown\nInterstitial example-interstitial loaded\n"
-            + "Banner example-banner shown at the top\nBanner example-banner hidden\n", output.ToString());
+            + "Banner example-banner shown at the top\nBanner example-banner destroyed\nBanner example-banner shown at the top\n"
+            + "Banner example-banner hidden\nUnity Ads initialized for game ios-game in test mode\n"
+            + "Interstitial ios-interstitial loaded\nBanner ios-banner shown at the top\n", output.ToString());
     }
 
     [Fact]
@@ -260,16 +275,15 @@ public class GameTests
     public void ScreenshotIsWrittenEveryTimeFactorSecondsOnlyAboveTwo()
     {
         Directory.CreateDirectory(ShotFolder);
-        string shot = ShotFolder + "Screenshot" + Example.Step + ".png";
-        File.Delete(shot);
+        Array.ForEach(Directory.GetFiles(ShotFolder, "Screenshot*.png"), File.Delete);
         Example.Run("wait 3");
-        Assert.False(File.Exists(shot));
+        Assert.Empty(Directory.GetFiles(ShotFolder, "Screenshot*.png"));
         Restart(2.5f);
         Example.Run("wait 3");
+        string shot = Assert.Single(Directory.GetFiles(ShotFolder, "Screenshot*.png"));
         Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(shot).Take(4));
-        File.Delete(shot);
         Example.Run("wait 2.5");
-        Assert.True(File.Exists(shot));
-        File.Delete(shot);
+        Assert.Equal(2, Directory.GetFiles(ShotFolder, "Screenshot*.png").Length);
+        Array.ForEach(Directory.GetFiles(ShotFolder, "Screenshot*.png"), File.Delete);
     }
 }
