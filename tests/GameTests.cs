@@ -37,6 +37,11 @@ public class GameTests
         get { return UIManager.instance.GetPanel(UIManager.PANELNAME.PANEL_TOP).GetComponent<UI_TopBar>().coinsText.text; }
     }
 
+    private static string[] Shots
+    {
+        get { return Directory.GetFiles(ShotFolder, "Screenshot*.png"); }
+    }
+
     private static void Trigger(params int[] waypoints)
     {
         foreach (int waypoint in waypoints)
@@ -275,15 +280,15 @@ public class GameTests
     public void ScreenshotIsWrittenEveryTimeFactorSecondsOnlyAboveTwo()
     {
         Directory.CreateDirectory(ShotFolder);
-        Array.ForEach(Directory.GetFiles(ShotFolder, "Screenshot*.png"), File.Delete);
+        Array.ForEach(Shots, File.Delete);
         Example.Run("wait 3");
-        Assert.Empty(Directory.GetFiles(ShotFolder, "Screenshot*.png"));
+        Assert.Empty(Shots);
         Restart(2.5f);
         Example.Run("wait 3");
-        string shot = Assert.Single(Directory.GetFiles(ShotFolder, "Screenshot*.png"));
+        string shot = Assert.Single(Shots);
         Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(shot).Take(4));
         Example.Run("wait 2.5");
-        Assert.Equal(2, Directory.GetFiles(ShotFolder, "Screenshot*.png").Length);
-        Array.ForEach(Directory.GetFiles(ShotFolder, "Screenshot*.png"), File.Delete);
+        Assert.Equal(2, Shots.Length);
+        Array.ForEach(Shots, File.Delete);
     }
 }
