@@ -112,7 +112,7 @@ public class GAME : MonoBehaviour
         // A new player starts with 2500 coins.
         user.coins = PlayerPrefs.GetInt("UR_Coins", 2500);
         user.currentLevelId = PlayerPrefs.GetInt("UR_Level", 0);
-        user.isSoundEnabled = PlayerPrefs.GetInt("UR_SoundEnabled", 1) > 0 ? true : false;
+        user.isSoundEnabled = PlayerPrefs.GetInt("UR_SoundEnabled", 1) > 0;
 
         // Saved lists end with a trailing comma, so one id "0," splits into two parts; a single
         // part means nothing was saved, and car 0 is granted and stored.
@@ -177,7 +177,7 @@ public class GAME : MonoBehaviour
             PlayerPrefs.SetInt("UR_SoundEnabled", 0);
         }
         // Reads the stored value back so the in-memory flag always matches what was persisted.
-        user.isSoundEnabled = PlayerPrefs.GetInt("UR_SoundEnabled", 1) > 0 ? true : false;
+        user.isSoundEnabled = PlayerPrefs.GetInt("UR_SoundEnabled", 1) > 0;
 
         if (user.isSoundEnabled)
         {
