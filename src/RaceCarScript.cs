@@ -47,12 +47,11 @@ public class RaceCarScript : MonoBehaviour
         {
             if (thisCar != null)
             {
-                int waypointNumber = -1;
                 string str = col.name.Replace("Waypoint", "");
                 str.Trim();
 
                 // Throws if a waypoint's name minus "Waypoint" is not an integer.
-                waypointNumber = int.Parse(str);
+                int waypointNumber = int.Parse(str);
 
                 // Only the next waypoint in order or the start line counts, so skipped or backward
                 // waypoints are ignored.
