@@ -79,6 +79,9 @@ public static class Example
             a.AndroidUnityGameID = "example-game";
             a.AndroidAdmobBannerID = "example-banner";
             a.AndroidAdmobInterstitialID = "example-interstitial";
+            a.iOSUnityGameID = "example-ios-game";
+            a.iOSAdmobBannerID = "example-ios-banner";
+            a.iOSAdmobInterstitialID = "example-ios-interstitial";
         });
         Make<EventSystemChecker>("EventSystemChecker");
         Make<UIManager>("UIManager", m => m.panels = new[]

@@ -239,18 +239,13 @@ public class GameTests
         Example.Run("banner off");
         Engine.Reset();
         Engine.RunOn(RuntimePlatform.IPhonePlayer);
-        GameObject g = new GameObject("AdsManager");
-        g.SetActive(false);
-        AdsManager ads = g.AddComponent<AdsManager>();
-        (ads.showUnityVideoAds, ads.showAdmobInterstitials) = (true, true);
-        (ads.iOSUnityGameID, ads.iOSAdmobInterstitialID, ads.iOSAdmobBannerID) = ("ios-game", "ios-interstitial", "ios-banner");
-        g.SetActive(true);
-        ads.ShowAdmobBanner();
+        Example.Start(0);
+        Example.Run("banner on");
         Console.SetOut(console);
         Assert.Equal("Interstitial example-interstitial shown\nInterstitial example-interstitial loaded\n"
             + "Banner example-banner shown at the top\nBanner example-banner destroyed\nBanner example-banner shown at the top\n"
-            + "Banner example-banner hidden\nUnity Ads initialized for game ios-game in test mode\n"
-            + "Interstitial ios-interstitial loaded\nBanner ios-banner shown at the top\n", output.ToString());
+            + "Banner example-banner hidden\nUnity Ads initialized for game example-ios-game in test mode\n"
+            + "Interstitial example-ios-interstitial loaded\nBanner example-ios-banner shown at the top\n", output.ToString());
     }
 
     [Fact]
